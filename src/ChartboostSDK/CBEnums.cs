@@ -1,0 +1,19 @@
+namespace ChartboostSDK {
+    public enum CBClickError {
+        UriInvalid, UriUnrecognized, AgeGateFailure, Internal
+    }
+
+    /// <summary>
+    /// Explicit values start at 1, so a default zero matches none of the named levels.
+    /// </summary>
+    public enum CBLevelType {
+        HIGHEST_LEVEL_REACHED = 1, CURRENT_AREA = 2, CHARACTER_LEVEL = 3, OTHER_SEQUENTIAL = 4, OTHER_NONSEQUENTIAL = 5
+    }
+
+    /// <summary>
+    /// Controls how ads treat the device status bar.
+    /// </summary>
+    public enum CBStatusBarBehavior {
+        Ignore, RespectButtons, Respect
+    }
+}
