@@ -50,8 +50,6 @@ public class PlayerController : MonoBehaviour
 
 			_direction = direction;
 			GameManager.Instance.playerController.anim.SetTrigger("Hit");
-			GameManager.Instance.playerController.WeaponDamageRayHit();
-			GameManager.Instance.playerController.GetResource();
 		}
 
 		public bool SpawnProjectile()

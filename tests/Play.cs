@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts scenes through the host's Driver and feeds it the same command lines.</summary>
+public static class Play
+{
+    public static readonly List<string> Out = new List<string>();
+
+    public static void Start(string scene, string prefsName, int newgame = -1, bool keepPrefs = false)
+    {
+        string path = Path.Combine(Path.GetTempPath(), "island-tests", prefsName + ".txt");
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        if (!keepPrefs) File.Delete(path);
+        Out.Clear();
+        Engine.Print = Out.Add;
+        Driver.Start(scene, path);
+        if (newgame >= 0) PlayerPrefs.SetInt("newgame", newgame);
+    }
+
+    public static void Run(params string[] lines)
+    {
+        foreach (var l in lines) Driver.Run(l);
+    }
+
+    public static string Screen()
+    {
+        Out.Clear();
+        Driver.Screen();
+        return string.Join("\n", Out);
+    }
+
+    public static GameObject Go(string name) { return GameObject.Find(name); }
+
+    public static PlayerController Player { get { return GameManager.Instance.playerController; } }
+}
