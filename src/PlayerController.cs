@@ -507,7 +507,7 @@ public class PlayerController : MonoBehaviour
 		}
 		_hungerTimer += Time.deltaTime;
 		// Every two seconds hungerSpeed is added to food, so hungerSpeed must be negative for food
-		// to fall. Once food reaches zero, each tick deals half of hungerSpeed as damage instead.
+		// to fall. Once food reaches zero, each tick deals half of that drop as damage instead.
 		if(_hungerTimer>2f)
 		{
 			_hungerTimer = 0f;
@@ -518,7 +518,7 @@ public class PlayerController : MonoBehaviour
 			else
 			{
 				player.food = 0;
-				Damage(hungerSpeed/2f);
+				Damage(-hungerSpeed/2f);
 			}
 			UpdateBarFood();
 		}
