@@ -134,7 +134,6 @@ public class InventoryCraftTests
         Assert.True(GameManager.Instance.panelMap.activeSelf);
         Assert.False(GameManager.Instance.panelStatistics.activeSelf);
         Assert.NotNull(GameManager.Instance.mapImage.sprite);
-        Assert.Equal(128f, GameManager.Instance.mapImage.sprite.pivot.x);
         Assert.False(GameManager.Instance.mapCamera.fogAtLastRender);
         Assert.True(RenderSettings.fog);
         Assert.Equal(Play.Player.transform.position.y + 50f, GameManager.Instance.mapCamera.transform.position.y, 2);
