@@ -44,14 +44,19 @@ namespace UnityEngine
         /// <summary>Clears the world, the clock and the recordings, for a new run.</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToArray()) MarkDestroyed(go);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokeNames.Clear(); invokeTimes.Clear();
-            timedDestroys.Clear(); pendingDestroys.Clear(); animEvents.Clear(); Physics.Clear();
+            ClearWorld();
             Log.Clear(); Errors.Clear(); Sounds.Clear(); Urls.Clear(); GuiLabels.Clear();
             pendingScene = null; time = fixedTime = realTime = 0;
             Time.frameCount = 0; Time.timeScale = 1f; Time.deltaTime = 0;
             Random.InitState(1);
             Input.Clear();
+        }
+
+        static void ClearWorld()
+        {
+            foreach (var go in objects.ToArray()) MarkDestroyed(go);
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokeNames.Clear(); invokeTimes.Clear();
+            timedDestroys.Clear(); pendingDestroys.Clear(); animEvents.Clear(); Physics.Clear();
         }
 
         /// <summary>Marks a host-built object as a prefab: it stays out of the scene until instantiated.</summary>
@@ -62,9 +67,7 @@ namespace UnityEngine
             Action builder;
             if (!builders.TryGetValue(name, out builder)) { Debug.LogError("Scene '" + name + "' couldn't be loaded"); return; }
             foreach (var go in objects.Where(g => g.transform.parentT == null).ToArray()) DestroyNow(go);
-            foreach (var go in objects.ToArray()) MarkDestroyed(go);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokeNames.Clear(); invokeTimes.Clear();
-            timedDestroys.Clear(); pendingDestroys.Clear(); animEvents.Clear(); Physics.Clear();
+            ClearWorld();
             CurrentScene = name;
             building = true;
             try { builder(); }
