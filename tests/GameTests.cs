@@ -4,8 +4,6 @@ using Xunit;
 
 public class GameTests
 {
-    static Res Tree() { return Object.FindObjectOfType(typeof(Res)) as Res; }
-
     static Res At(float x, float z)
     {
         return GameObject.FindGameObjectsWithTag("Res").Select(g => g.GetComponent<Res>())
@@ -162,7 +160,6 @@ public class GameTests
         Play.Run("goto 20 11 20", "wait 0.2");
         for (int i = 0; i < 6; i++) Play.Run("button Fire1", "wait 2");
         int fish = Amount(ResType.FISH_09);
-        int bad = Play.Out.Count;
         Play.Screen();
         Assert.True(fish > 0);
         Assert.Contains(Play.Out, l => l.Contains("bad luck") || fish == 6);

@@ -119,7 +119,6 @@ namespace UnityEngine
             time += dt;
             Time.time = (float)time;
             Time.deltaTime = dt;
-            Time.unscaledDeltaTime = FrameStep;
             StartPending();
             Each("Update");
             Resume(0);

@@ -14,7 +14,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float deltaTime, time, realtimeSinceStartup, unscaledDeltaTime;
+        public static float deltaTime, time, realtimeSinceStartup;
         public static float fixedDeltaTime = Engine.FrameStep;
         public static float timeScale = 1f;
         public static int frameCount;
@@ -107,8 +107,6 @@ namespace UnityEngine
 
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key) ?? defaultValue; }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
         public static void Save()
         {

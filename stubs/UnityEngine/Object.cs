@@ -215,8 +215,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object

@@ -43,7 +43,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity = true;
     }
 
     public abstract class Collider : Behaviour

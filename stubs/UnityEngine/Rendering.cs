@@ -12,9 +12,8 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        [NonSerialized] public int readCount;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public void ReadPixels(Rect source, int destX, int destY) { readCount++; }
+        public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
     }
 

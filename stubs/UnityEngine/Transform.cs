@@ -22,8 +22,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-
         public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
@@ -106,8 +104,6 @@ namespace UnityEngine
             parentT.children.Remove(this);
             parentT.children.Insert(0, this);
         }
-
-        public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }

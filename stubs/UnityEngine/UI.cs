@@ -101,10 +101,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.SceneManagement
 {
-    public class AsyncOperation
-    {
-        public bool isDone;
-    }
+    public class AsyncOperation { }
 
     /// <summary>The named scene is built by the host's builder at the end of the frame.</summary>
     public static class SceneManager
