@@ -121,7 +121,7 @@ public static class GameScene
     }
 
     static GameObject Res(string name, Transform parent, ResType type, int uses, int min, int max, float x, float y, float z,
-        float sx, float sy, float sz, bool canUse = false)
+        float sx, float sy, float sz)
     {
         var go = Obj(name, parent, x, y, z);
         go.tag = "Res";
@@ -129,7 +129,7 @@ public static class GameScene
         go.AddComponent<MeshRenderer>();
         Box<BoxCollider>(go, sx, sy, sz);
         var r = go.AddComponent<Res>();
-        r.resType = type; r.useCountMax = uses; r.amountMin = min; r.amountMax = max; r.canUsing = canUse; r.endless = false;
+        r.resType = type; r.useCountMax = uses; r.amountMin = min; r.amountMax = max; r.endless = false;
         return go;
     }
 
@@ -146,7 +146,7 @@ public static class GameScene
         for (int i = 0; i < stones.GetLength(0); i++) Res("Stone", t, ResType.STONE_26, 8, 1, 3, stones[i, 0], 10.5f, stones[i, 1], 1.5f, 1, 1.5f);
         Res("Flint", t, ResType.FLINT_11, 4, 1, 2, -8, 10.5f, 12, 1, 1, 1);
         Res("MintBush", t, ResType.MINT_34, 2, 1, 3, 14, 10.5f, 6, 1, 1, 1);
-        Res("Sunflower", t, ResType.SUNFLOWER_SEED_27, 2, 1, 2, -14, 11, -2, 1, 2, 1, true);
+        Res("Sunflower", t, ResType.SUNFLOWER_SEED_27, 2, 1, 2, -14, 11, -2, 1, 2, 1);
 
         var pond = Obj("Pond", t, 20, 10.5f, 20);
         pond.tag = "Water";

@@ -55,16 +55,16 @@ public class ItemInfoPanel : MonoBehaviour
 
 	public void UseCurentItem()
 	{
-		// Afterwards the same index is read again, so this assumes UseItem leaves an entry at that
-		// index.
+		// The entry is kept before the use, which may remove it from the list (its amount is then 0).
+		Item item = InventoryController.Instance.playerItems[this.indexInInventory];
 		InventoryController.Instance.UseItem(this.indexInInventory);
-		if (InventoryController.Instance.playerItems[this.indexInInventory].amount > 1)
+		if (item.amount > 1)
 		{
-			this.itemAmount.text = InventoryController.Instance.playerItems[this.indexInInventory].amount.ToString();
+			this.itemAmount.text = item.amount.ToString();
 		}
 		else
 		{
-			this.itemAmount.text = InventoryController.Instance.playerItems[this.indexInInventory].amount.ToString();
+			this.itemAmount.text = item.amount.ToString();
 			this.CloseItemInfoPanel();
 		}
 	}

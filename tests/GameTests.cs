@@ -109,10 +109,14 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_UsableResourceAndBoatGetUse()
+    public void J6_SunflowerGivesSeedsUsableResourceAndBoatGetUse()
     {
         Play.Start("game", "j6use", newgame: 0);
-        Play.Run("wait 1.5", "goto -14 11 -4", "look -14 11 -2", "button Fire1", "wait 1");
+        Play.Run("wait 1.5", "goto -14 11 -4.5", "look -14 11 -2", "key 2", "button Fire1", "wait 1");
+        Assert.InRange(Amount(ResType.SUNFLOWER_SEED_27), 1, 2);
+        Assert.InRange(Play.Player.player.gold, 10, 25);
+        GameObject.Find("MintBush").GetComponent<Res>().canUsing = true;
+        Play.Run("goto 14 11 3.5", "look 14 10.5 6", "button Fire1", "wait 1");
         Assert.Contains("error: SendMessage Use has no receiver!", Engine.Log);
         Play.Run("goto 102.5 0.5 0", "look 105 -0.25 0", "button Fire1", "wait 0.1");
         Assert.True(Object.FindObjectOfType(typeof(Boat)) is Boat b && b.isUsing);

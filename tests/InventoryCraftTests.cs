@@ -46,7 +46,8 @@ public class InventoryCraftTests
     {
         Game("j11info");
         Inv.AddItem(ResType.FISH_09, 3);
-        Inv.AddItem(ResType.SWORD_28, 1);
+        Inv.AddItem(ResType.MEAT_18, 1);
+        Inv.AddItem(ResType.SWORD_28, 2);
         Play.Run("click InfoButton", "click InventoryTab", "press Slot0", "wait 1.1", "release Slot0");
         Assert.Equal(3, Amount(ResType.FISH_09));
         string screen = Play.Screen();
@@ -56,6 +57,12 @@ public class InventoryCraftTests
         Assert.Contains("ItemAmount: 2", Play.Screen());
         Play.Run("click Close");
         Assert.True(GameManager.Instance.panelInventory.activeSelf);
+        Assert.False(GameManager.Instance.panelInventoryItemInfo.activeSelf);
+        Play.Player.player.hp = Play.Player.player.food = 0.5f;
+        Play.Run("press Slot1", "wait 1.1", "release Slot1", "click Use");
+        Assert.Equal(0.8f, Play.Player.player.hp, 3);
+        Assert.Equal(0.8f, Play.Player.player.food, 3);
+        Assert.Equal(0, Amount(ResType.MEAT_18));
         Assert.False(GameManager.Instance.panelInventoryItemInfo.activeSelf);
         Play.Run("press Slot1", "release Slot1");
         Assert.Equal(PlayerController.Weapon.SWORD, Play.Player.currentWeapon);
