@@ -10,12 +10,6 @@ public class GameTests
             .First(r => Mathf.Abs(r.transform.position.x - x) < 0.1f && Mathf.Abs(r.transform.position.z - z) < 0.1f);
     }
 
-    static int Amount(ResType t)
-    {
-        var item = InventoryController.Instance.playerItems.FirstOrDefault(i => i.resType == t);
-        return item == null ? 0 : item.amount;
-    }
-
     [Fact]
     public void J3_NewGameTutorialRunsToItsEnd()
     {
@@ -69,8 +63,8 @@ public class GameTests
         Play.Run("click LoadGame", "wait 0.5");
         Assert.Equal(1234, Play.Player.player.gold);
         Assert.Equal(-20f, Play.Player.transform.position.z, 1);
-        Assert.Equal(1, Amount(ResType.WALL_31));
-        Assert.Equal(3, Amount(ResType.MEAT_18));
+        Assert.Equal(1, Play.Amount(ResType.WALL_31));
+        Assert.Equal(3, Play.Amount(ResType.MEAT_18));
         Assert.Single(GameObject.FindGameObjectsWithTag("Res"), g => g.name == "Wall(Clone)");
         Assert.Equal("1,234", Play.Player.txtGold.text);
     }
@@ -96,12 +90,12 @@ public class GameTests
         Play.Run("button Fire1", "wait 1");
         Assert.Equal(7, tree.useCountToDestroy);
         Play.Run("button Fire1", "wait 1", "button Fire1", "wait 1", "button Fire1", "wait 1");
-        Assert.InRange(Amount(ResType.TIMBER_30), 2, 4);
-        Assert.InRange(Amount(ResType.FIBER_08), 1, 2);
+        Assert.InRange(Play.Amount(ResType.TIMBER_30), 2, 4);
+        Assert.InRange(Play.Amount(ResType.FIBER_08), 1, 2);
         Assert.InRange(Play.Player.player.gold, 10, 25);
         Assert.Equal(1, Play.Player.player.statTreesCut);
         Assert.Contains("CutTree", Engine.Sounds);
-        Assert.Contains("Msg1: + " + Amount(ResType.TIMBER_30) + " Timber", Play.Screen());
+        Assert.Contains("Msg1: + " + Play.Amount(ResType.TIMBER_30) + " Timber", Play.Screen());
         Assert.False(tree.GetComponent<MeshRenderer>().enabled);
         Play.Run("wait 300");
         Assert.True(tree.GetComponent<MeshRenderer>().enabled);
@@ -113,9 +107,9 @@ public class GameTests
     {
         Play.Start("game", "j6use", newgame: 0);
         Play.Run("wait 1.5", "goto -14 11 -4.5", "look -14 11 -2", "key 2", "button Fire1", "wait 1");
-        Assert.InRange(Amount(ResType.SUNFLOWER_SEED_27), 1, 2);
+        Assert.InRange(Play.Amount(ResType.SUNFLOWER_SEED_27), 1, 2);
         Assert.InRange(Play.Player.player.gold, 10, 25);
-        GameObject.Find("MintBush").GetComponent<Res>().canUsing = true;
+        Play.Go("MintBush").GetComponent<Res>().canUsing = true;
         Play.Run("goto 14 11 3.5", "look 14 10.5 6", "button Fire1", "wait 1");
         Assert.Contains("error: SendMessage Use has no receiver!", Engine.Log);
         Play.Run("goto 102.5 0.5 0", "look 105 -0.25 0", "button Fire1", "wait 0.1");
@@ -163,7 +157,7 @@ public class GameTests
         Assert.Contains("Msg0: no water...", Play.Screen());
         Play.Run("goto 20 11 20", "wait 0.2");
         for (int i = 0; i < 6; i++) Play.Run("button Fire1", "wait 2");
-        int fish = Amount(ResType.FISH_09);
+        int fish = Play.Amount(ResType.FISH_09);
         Play.Screen();
         Assert.True(fish > 0);
         Assert.Contains(Play.Out, l => l.Contains("bad luck") || fish == 6);

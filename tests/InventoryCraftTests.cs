@@ -1,16 +1,9 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class InventoryCraftTests
 {
     static InventoryController Inv { get { return InventoryController.Instance; } }
-
-    static int Amount(ResType t)
-    {
-        var item = Inv.playerItems.FirstOrDefault(i => i.resType == t);
-        return item == null ? 0 : item.amount;
-    }
 
     static void Game(string prefs)
     {
@@ -32,10 +25,10 @@ public class InventoryCraftTests
         Play.Run("press Slot0", "release Slot0");
         Assert.Equal(1f, Play.Player.player.hp);
         Assert.Equal(0.8f, Play.Player.player.food, 3);
-        Assert.Equal(1, Amount(ResType.MEAT_18));
+        Assert.Equal(1, Play.Amount(ResType.MEAT_18));
         Assert.Contains("Eat", Engine.Sounds);
         Play.Run("press Slot0", "release Slot0");
-        Assert.Equal(0, Amount(ResType.MEAT_18));
+        Assert.Equal(0, Play.Amount(ResType.MEAT_18));
         Assert.Equal(ResType.AXE_00, Inv.playerItems[0].resType);
         Play.Run("press Slot0", "release Slot0");
         Assert.Equal(PlayerController.Weapon.AXE, Play.Player.currentWeapon);
@@ -49,11 +42,11 @@ public class InventoryCraftTests
         Inv.AddItem(ResType.MEAT_18, 1);
         Inv.AddItem(ResType.SWORD_28, 2);
         Play.Run("click InfoButton", "click InventoryTab", "press Slot0", "wait 1.1", "release Slot0");
-        Assert.Equal(3, Amount(ResType.FISH_09));
+        Assert.Equal(3, Play.Amount(ResType.FISH_09));
         string screen = Play.Screen();
         Assert.Contains("ItemTitle: Fish\n  ItemAmount: 3\n  ItemDescription: Restores 20% health and food.", screen);
         Play.Run("click Use");
-        Assert.Equal(2, Amount(ResType.FISH_09));
+        Assert.Equal(2, Play.Amount(ResType.FISH_09));
         Assert.Contains("ItemAmount: 2", Play.Screen());
         Play.Run("click Close");
         Assert.True(GameManager.Instance.panelInventory.activeSelf);
@@ -62,13 +55,13 @@ public class InventoryCraftTests
         Play.Run("press Slot1", "wait 1.1", "release Slot1", "click Use");
         Assert.Equal(0.8f, Play.Player.player.hp, 3);
         Assert.Equal(0.8f, Play.Player.player.food, 3);
-        Assert.Equal(0, Amount(ResType.MEAT_18));
+        Assert.Equal(0, Play.Amount(ResType.MEAT_18));
         Assert.False(GameManager.Instance.panelInventoryItemInfo.activeSelf);
         Play.Run("press Slot1", "release Slot1");
         Assert.Equal(PlayerController.Weapon.SWORD, Play.Player.currentWeapon);
         Play.Run("press Slot1", "wait 1.1", "click Remove");
         Assert.Equal(PlayerController.Weapon.ARM, Play.Player.currentWeapon);
-        Assert.Equal(0, Amount(ResType.SWORD_28));
+        Assert.Equal(0, Play.Amount(ResType.SWORD_28));
         Assert.True(GameManager.Instance.panelInventory.activeSelf);
     }
 
@@ -92,9 +85,9 @@ public class InventoryCraftTests
         Play.Run("click Craft");
         Assert.True(GameManager.Instance.panelProgress.activeSelf);
         Play.Run("wait 0.5");
-        Assert.Equal(1, Amount(ResType.AXE_00));
-        Assert.Equal(1, Amount(ResType.TIMBER_30));
-        Assert.Equal(0, Amount(ResType.STONE_26));
+        Assert.Equal(1, Play.Amount(ResType.AXE_00));
+        Assert.Equal(1, Play.Amount(ResType.TIMBER_30));
+        Assert.Equal(0, Play.Amount(ResType.STONE_26));
         Assert.Equal(1, Play.Player.player.statCraftedItems);
         Assert.Equal(1, AdService.Shown);
         Assert.True(GameManager.Instance.panelSlots.activeSelf);
@@ -120,7 +113,7 @@ public class InventoryCraftTests
         Assert.NotNull(bed);
         Assert.Equal(preview.transform.position, bed.transform.position);
         Assert.Null(Play.Go("BedPreview(Clone)"));
-        Assert.Equal(0, Amount(ResType.BED_01));
+        Assert.Equal(0, Play.Amount(ResType.BED_01));
         Assert.Equal(PlayerController.Weapon.AXE, Play.Player.currentWeapon);
     }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +35,13 @@ public static class Play
     }
 
     public static GameObject Go(string name) { return GameObject.Find(name); }
+
+    /// <summary>How many of the type the game inventory holds; 0 when it has no entry.</summary>
+    public static int Amount(ResType t)
+    {
+        var item = InventoryController.Instance.playerItems.FirstOrDefault(i => i.resType == t);
+        return item == null ? 0 : item.amount;
+    }
 
     public static PlayerController Player { get { return GameManager.Instance.playerController; } }
 }

@@ -59,7 +59,7 @@ public class WorldTests
         Assert.Contains("Progress [fill 0.00]", Play.Screen());
         Assert.Equal(100, Play.Player.player.gold);
         Assert.Equal(1, Play.Player.player.statKilled);
-        Assert.Equal(2, InventoryController.Instance.playerItems.First(i => i.resType == ResType.MEAT_18).amount);
+        Assert.Equal(2, Play.Amount(ResType.MEAT_18));
         Play.Run("wait 0.2");
         Assert.Null(Play.Go("GOAT(Clone)"));
         Assert.Empty(GameManager.Instance.botController.bots);
