@@ -58,9 +58,9 @@ public class Arrow : MonoBehaviour
 		// Pitch grows with speed and gravity, bending the flight into an arc.
 		base.transform.Rotate(-Time.deltaTime * this.gravity * this.speed / 3f, 0f, 0f);
 		RaycastHit raycastHit;
-		// The ray starts 1.5 units ahead and casts 1 unit back over the body, so hits within about
-		// one unit ahead of the arrow are caught.
-		if (this.speed != 0f && Physics.Raycast(base.transform.position + base.transform.forward * 1.5f, -base.transform.forward, out raycastHit, 1f))
+		// The arrow flies along -forward: the ray starts 1.5 units ahead and casts 1 unit back
+		// toward the body, so hits within about one unit ahead of the arrow are caught.
+		if (this.speed != 0f && Physics.Raycast(base.transform.position - base.transform.forward * 1.5f, base.transform.forward, out raycastHit, 1f))
 		{
 			if (raycastHit.collider.attachedRigidbody != null)
 			{

@@ -16,7 +16,7 @@ public class BotController : MonoBehaviour {
 	public int botNum;
 	public float MAX_RADIUS = 150f;
 	public float MIN_RADIUS = 50f;
-	public float DELETE_RADIUS_SQR = 200f;
+	public float DELETE_RADIUS_SQR = 40000f;
 	public int MAX_BOT = 30;
 	public float timer;
 	public float timerDistance;
@@ -53,9 +53,10 @@ public class BotController : MonoBehaviour {
 			--n;
 
 			Vector3 random = Random.onUnitSphere;
-			// Flattening the sphere point leaves a horizontal direction shorter than one, so
-			// spawns can land nearer than MIN_RADIUS.
+			// The flattened sphere point is scaled back to length one, so spawns stay between
+			// MIN_RADIUS and MAX_RADIUS.
 			random.y = 0;
+			random = random.normalized;
 			float distance = Random.Range(MIN_RADIUS,MAX_RADIUS);
 			Vector3 delta = random * distance;
 			// The ray starts 100 units above the player's height and reaches 600 units down.
@@ -72,7 +73,7 @@ public class BotController : MonoBehaviour {
 					if(rand < 0.2f){
 						if(newBotPos.y > 8 && newBotPos.y < 15)
 							PutBot(BotType.BOAR,newBotPos,newBotRot);
-					}else if(rand < 0.2f){
+					}else if(rand < 0.3f){
 						if(newBotPos.y > 8 && newBotPos.y < 15)
 							PutBot(BotType.BEAR,newBotPos,newBotRot);
 					}else if(rand < 0.4f){
@@ -95,10 +96,11 @@ public class BotController : MonoBehaviour {
 			if(rand2 < 0.5f){
 				Vector3 random2 = Random.onUnitSphere*10;
 				random2.y = 0;
+				random2 += GameManager.Instance.playerController.transform.position + Vector3.up*100;
 				if(Physics.Raycast(random2,Vector3.down * 100, out hit, 500f, groundLayer)){
 					if(hit.collider.tag == "Ground"){
 						n = 0;
-						PutBot(BotType.RABBIT,random2, Quaternion.identity);
+						PutBot(BotType.RABBIT,hit.point + Vector3.up * 0.1f, Quaternion.identity);
 					}
 				}
 			}
@@ -119,7 +121,7 @@ public class BotController : MonoBehaviour {
 	void DeleteFarBots(){
 		List<int> indexs = new List<int>();
 		for(int i = 0; i < bots.Count; ++i){
-			// Squared distance: the default 200 removes bots farther than about 14.1 units.
+			// Squared distance: the default 40000 removes bots farther than 200 units.
 			if((bots[i].transform.position -
 				playerTransform.position).sqrMagnitude > DELETE_RADIUS_SQR){
 				indexs.Add(i);

@@ -172,6 +172,8 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    Texture2D imageOverview;
+
     void InitMap(Camera cam)
     {
         // Fog is turned off only for this one render so the map image is not washed out, and is
@@ -182,9 +184,14 @@ public class GameManager : MonoBehaviour
         // active before reading and the previous one restored afterwards.
         RenderTexture.active = cam.targetTexture;
         cam.Render();
-        // A new texture and sprite are made on every map opening; earlier ones are not destroyed
-        // here.
-        Texture2D imageOverview = new Texture2D(cam.targetTexture.width, cam.targetTexture.height);
+        // A new texture and sprite are made on every map opening; the previous opening's are
+        // destroyed first.
+        if (imageOverview != null)
+        {
+            Destroy(mapImage.sprite);
+            Destroy(imageOverview);
+        }
+        imageOverview = new Texture2D(cam.targetTexture.width, cam.targetTexture.height);
         imageOverview.ReadPixels(new Rect(0, 0, cam.targetTexture.width, cam.targetTexture.height), 0, 0);
         imageOverview.Apply();
         RenderTexture.active = currentcamRT;

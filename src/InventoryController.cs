@@ -55,8 +55,10 @@ public class InventoryController : MonoBehaviour {
 				itemsGUI[i].transform.FindChild("Text").gameObject.SetActive(false);
 				itemsGUI[i].transform.FindChild("Num").gameObject.SetActive(false);
 				itemsGUI[i].transform.FindChild("NumImg").gameObject.SetActive(false);
-				// Empty slots lose their click listeners; filled slots have none added here.
+				// Empty slots lose their click listeners; filled slots have none added here. Their
+				// cell forgets its item, so a tap on it uses nothing.
 				itemsGUI[i].GetComponent<Button>().onClick.RemoveAllListeners();
+				itemsGUI[i].GetComponent<InventoryCell>().resType = ResType.NONE;
 			}
 		}
 	}

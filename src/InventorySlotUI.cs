@@ -65,8 +65,7 @@ public class InventorySlotUI : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     #endregion
 
     /// <summary>
-    /// A count of one hides the number and its backdrop. Counts of zero or below leave the previous
-    /// count text as it was.
+    /// A count of one or below, such as the default -1, hides the number and its backdrop.
     /// </summary>
     private void UpdateSelfUI()
     {
@@ -78,7 +77,7 @@ public class InventorySlotUI : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             itemCount.text = Item.Info.count.ToString();
             itemAmountBack.color = Color.white;
         }
-        else if (Item.Info.count == 1)
+        else
         {
             itemCount.text = string.Empty;
             itemAmountBack.color = Color.clear;

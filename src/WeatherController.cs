@@ -52,12 +52,14 @@ public class WeatherController : MonoBehaviour {
 
 	void SetSun ()
 	{
-		// isDay is flipped only on a crossing so each transition starts its fade coroutine once.
+		// isDay is flipped only on a crossing so each transition starts its fade coroutine once;
+		// a fade still running is stopped first, so it cannot disable the sources the new one uses.
 		if (timeDay > 0.5f) { //Night
 			ambientIntensity = 0.5f;
 			if (isDay) {
 				RenderSettings.fogStartDistance = 50;
 				RenderSettings.fogEndDistance = 350;
+				StopAllCoroutines ();
 				StartCoroutine ("SetNight");
 				isDay = false;
 			}
@@ -65,6 +67,7 @@ public class WeatherController : MonoBehaviour {
 			if (!isDay) {
 				RenderSettings.fogStartDistance = 100;
 				RenderSettings.fogEndDistance = 350;
+				StopAllCoroutines ();
 				StartCoroutine ("SetDay");
 				isDay = true;
 			}
@@ -84,8 +87,7 @@ public class WeatherController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Fades day sounds in and night ones out over about 4 seconds, then disables night sources. If
-	/// a night fade is still running, both will write the volumes.
+	/// Fades day sounds in and night ones out over about 4 seconds, then disables night sources.
 	/// </summary>
 	IEnumerator SetDay ()
 	{

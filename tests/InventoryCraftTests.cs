@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +33,9 @@ public class InventoryCraftTests
         Assert.Equal(ResType.AXE_00, Inv.playerItems[0].resType);
         Play.Run("press Slot0", "release Slot0");
         Assert.Equal(PlayerController.Weapon.AXE, Play.Player.currentWeapon);
+        Inv.AddItem(ResType.MEAT_18, 1);
+        Play.Run("click InventoryTab", "press Slot1", "release Slot1", "press Slot1", "release Slot1");
+        Assert.Equal(ResType.AXE_00, Inv.playerItems.Single().resType);
     }
 
     [Fact]
@@ -133,10 +137,14 @@ public class InventoryCraftTests
         Play.Run("click MapTab");
         Assert.True(GameManager.Instance.panelMap.activeSelf);
         Assert.False(GameManager.Instance.panelStatistics.activeSelf);
-        Assert.NotNull(GameManager.Instance.mapImage.sprite);
+        var first = GameManager.Instance.mapImage.sprite;
+        Assert.NotNull(first);
         Assert.False(GameManager.Instance.mapCamera.fogAtLastRender);
         Assert.True(RenderSettings.fog);
         Assert.Equal(Play.Player.transform.position.y + 50f, GameManager.Instance.mapCamera.transform.position.y, 2);
+        Play.Run("click StatisticsTab", "click MapTab");
+        Assert.True(first == null && first.texture == null);
+        Assert.True(GameManager.Instance.mapImage.sprite != null);
         Play.Run("click CloseInfo");
         Assert.True(GameManager.Instance.canvasControllers.enabled);
     }

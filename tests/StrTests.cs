@@ -72,6 +72,9 @@ public class StrTests
         Play.Run("wait 10.1");
         Assert.True(tree.GetComponent<BoxCollider>().enabled);
         Assert.Equal(1f, tree.currenProgress);
+        Player.weapon = null;
+        Play.Run("goto -1 1 0", "look -2.5 0.1 0", "wait 0.1");
+        Assert.Contains("ResourceTitle: Lake", Play.Screen());
     }
 
     [Fact]
@@ -133,6 +136,17 @@ public class StrTests
         Assert.Equal("Stone", ui.uiSlots[1].itemTitle.text);
         Assert.Equal(Color.clear, ui.uiSlots[17].itemIcon.color);
         Play.Run("press Slot#0");
+        Player.inventory.RemoveItems(Player.inventory.Items.Skip(14).ToList());
+        Play.Run("click InventoryButton");
+        Assert.Equal(15, ui.uiSlots.Count);
+        Assert.Equal(15, ui.transform.childCount);
+        Player.inventory.RemoveItems(Player.inventory.Items.Skip(5).ToList());
+        Play.Run("click InventoryButton");
+        Assert.Equal(12, ui.transform.childCount);
+        Assert.Equal("", ui.uiSlots[5].itemTitle.text);
+        for (int i = 0; i < 7; i++) Player.inventory.Add(Item("More" + i, 1));
+        Play.Run("click InventoryButton");
+        Assert.Equal("More6", ui.uiSlots[11].itemTitle.text);
         Assert.DoesNotContain(Engine.Errors, e => !e.Contains("JSON"));
     }
 

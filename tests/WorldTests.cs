@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -23,9 +24,17 @@ public class WorldTests
     public void J9_AnimalsSpawnInTheBandAndFarOnesGo()
     {
         Game("j9spawn");
-        Play.Run("wait 30");
         var bots = GameManager.Instance.botController.bots;
+        var spawned = new Dictionary<GameObject, Vector3>();
+        for (int i = 0; i < 1500; i++)
+        {
+            Play.Run("wait 0.02");
+            foreach (var b in bots.Where(b => !spawned.ContainsKey(b)))
+                spawned[b] = b.transform.position;
+        }
         Assert.NotEmpty(bots);
+        Assert.Contains(spawned.Keys, b => b.name == "BEAR(Clone)");
+        Assert.Contains(spawned, p => p.Key.name == "RABBIT(Clone)" && new Vector2(p.Value.x, p.Value.z).magnitude <= 10f && p.Value.y < 11f);
         Assert.All(bots, b => Assert.InRange(b.transform.position.y, 8f, 15f));
         Play.Run("goto -95 11 -95", "wait 6");
         Assert.All(GameManager.Instance.botController.bots,

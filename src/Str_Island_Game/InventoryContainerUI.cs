@@ -57,21 +57,18 @@ namespace Str_Island_Game
 
         /// <summary>
         /// Grows the slot list in whole blocks of slotsAddAmount, then copies the items into the
-        /// first slots in order.
+        /// first slots in order and clears the rest. It runs on every call, as the items may have
+        /// changed while their count stayed the same.
         /// </summary>
         private void CheckInventoryCapacity()
         {
-            if (uiSlots.Count == inventory.Items.Count)
-            {
-                return;
-            }
-
             if(uiSlots.Count > inventory.Items.Count)
             {
-                // When shrinking, cut back to the minimum count.
-                uiSlots.RemoveRange(slotsMinCount, uiSlots.Count - slotsMinCount);
+                // When shrinking, cut back to the minimum count; the blocks that the items still
+                // need are added again below.
+                CheckSlotsCapacity();
             }
-            else if (uiSlots.Count < inventory.Items.Count)
+            if (uiSlots.Count < inventory.Items.Count)
             {
                 // Round the shortfall up to a multiple of the block size. Example: 12 slots and 16
                 // items gives a shortfall of 4, which rounds up to 6 new slots with a block of 3.
@@ -91,19 +88,24 @@ namespace Str_Island_Game
                 }
             }
 
-            for (int i = 0; i < inventory.Items.Count; i++)
+            for (int i = 0; i < uiSlots.Count; i++)
             {
-                uiSlots[i].Item = inventory.Items[i];
+                uiSlots[i].Item = i < inventory.Items.Count ? inventory.Items[i] : null;
             }
         }
 
         /// <summary>
-        /// With no inventory, trim to the minimum and blank every slot.
+        /// Trims to the minimum, destroying the trimmed slots' objects; with no inventory every slot
+        /// is then blanked.
         /// </summary>
         private void CheckSlotsCapacity()
         {
             if (uiSlots.Count > slotsMinCount)
             {
+                for (int i = slotsMinCount; i < uiSlots.Count; i++)
+                {
+                    Destroy(uiSlots[i].transform.parent.gameObject);
+                }
                 uiSlots.RemoveRange(slotsMinCount, uiSlots.Count - slotsMinCount);
             }
         }

@@ -47,7 +47,7 @@ namespace Str_Island_Game
             if (CrossPlatformInputManager.GetButtonDown("Fire1") && _player.weapon != null
                                                                  && _player.weapon.CanUseWeapon)
             {
-                _player.weapon.UseWeapon(Vector3.forward);
+                _player.weapon.UseWeapon(_player.raycastTransform.forward);
                 _player.anim.SetTrigger("Hit");
             }
         }
@@ -60,10 +60,10 @@ namespace Str_Island_Game
         {
             _ray = new Ray(_player.raycastTransform.position, _player.raycastTransform.forward);
 
-            // Reach is the weapon's damage distance plus 1.5. The ray only hits the Resource and
-            // Water layers, so other colliders never become a target.
+            // Reach is the weapon's damage distance (none without a weapon) plus 1.5. The ray only
+            // hits the Resource and Water layers, so other colliders never become a target.
             if (Physics.Raycast(_ray, out _hit,
-                _player.weapon.data.damage.damageDistance + _minDistance, LayerMask.GetMask("Resource", "Water")))
+                (_player.weapon != null ? _player.weapon.data.damage.damageDistance : 0f) + _minDistance, LayerMask.GetMask("Resource", "Water")))
             {
                 if (_curInteractObject == null)
                 {

@@ -55,7 +55,7 @@ namespace Str_Island_Game
         {
             if (data.projectile != null)
             {
-                Instantiate(data.projectile, data.weaponPrefab.transform.position + _direction,
+                Instantiate(data.projectile, transform.position + _direction,
                     Quaternion.LookRotation(_direction));
 
                 return true;
